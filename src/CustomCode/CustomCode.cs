@@ -1,0 +1,6 @@
+namespace CustomCode {
+	/// <summary>
+	/// No-argument callback.
+	/// </summary>
+	public delegate void EmptyEventHandler();
+}

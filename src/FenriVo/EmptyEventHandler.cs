@@ -1,0 +1,6 @@
+namespace FenriVo {
+	/// <summary>
+	/// No-argument callback.
+	/// </summary>
+	public delegate void EmptyEventHandler();
+}

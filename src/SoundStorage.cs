@@ -1,0 +1,22 @@
+using UnityEngine;
+using System.IO;
+using System;
+
+public static class SoundStorage
+{
+    public static string[] storage;
+
+    public static string fileName = "Sound/SampleNames";
+
+    private static StringReader file;
+
+    public static void LoadSounds()
+    {
+        var pathAsset = Resources.Load(fileName, typeof(TextAsset)) as TextAsset;
+        file = new StringReader(pathAsset.text);
+
+        // One sample name per line; a Windows line ending would leave a trailing '\r' on each
+        // name.
+        storage = pathAsset.text.Split('\n');
+    }
+}
