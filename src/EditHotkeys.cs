@@ -18,6 +18,8 @@ public class EditHotkeys : MonoBehaviour
 
     void Awake()
     {
+        text[0] = text[1] = gameObject.GetComponent<UILabel>().text;
+        CreateHotkeysLabels();
     }
 
     /// <summary>

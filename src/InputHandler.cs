@@ -54,12 +54,30 @@ public class InputHandler:MonoBehaviour
         index = i;
     }
 
+    /// <summary>
+    /// In edit mode the next key event becomes hotkeys[index] and its label is raised.
+    /// </summary>
     void OnGUI()
     {
+        if (editMode && Event.current.isKey)
+        {
+            hotkeys[index] = Event.current.keyCode;
+            editMode = false;
+            ChangeLabel(GiveLabelToKey(index));
+        }
     }
 
     void Update()
     {
+        // A hotkey does to its target what a touch does.
+        for (int i = 0; i < hotkeys.Length; i++)
+        {
+            if (Input.GetKeyDown(hotkeys[i]))
+                keysTargets[i].SendMessage("Down", SendMessageOptions.DontRequireReceiver);
+            if (Input.GetKeyUp(hotkeys[i]))
+                keysTargets[i].SendMessage("Up", SendMessageOptions.DontRequireReceiver);
+        }
+
         if (Input.touchCount > 0)
         {
 
