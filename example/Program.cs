@@ -32,6 +32,8 @@ public static class Program
         string rest = line.Trim().Substring(words[0].Length).Trim();
         string last = words[words.Length - 1];
         string head = rest.Substring(0, Math.Max(0, rest.Length - last.Length)).Trim();
+        if (words[0] == "click" || words[0] == "press" || words[0] == "release" || words[0] == "slide")
+            Run(Step);
         GameObject target = Find(rest);
         switch (words[0])
         {
@@ -108,7 +110,7 @@ public static class Program
         return target != null;
     }
 
-    /// <summary>A name as GameObject.Find takes it, then /CHILD by name or by number from 0.</summary>
+    /// <summary>A name as GameObject.Find takes it, then /CHILD by name (active ones) or by number from 0.</summary>
     public static GameObject Find(string path)
     {
         string[] parts = path.Split('/');
@@ -121,7 +123,7 @@ public static class Program
                 next = index < found.transform.childCount ? found.transform.GetChild(index) : null;
             else
                 foreach (Transform child in found.transform)
-                    if (next == null && child.name == parts[i])
+                    if (next == null && child.name == parts[i] && child.gameObject.activeSelf)
                         next = child;
             found = next == null ? null : next.gameObject;
         }
