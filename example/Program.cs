@@ -15,7 +15,14 @@ public static class Program
         Boot(0);
         string line;
         while (!Host.Quitting && (line = Console.ReadLine()) != null)
-            Do(line);
+            try
+            {
+                Do(line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("cannot read: " + line);
+            }
     }
 
     /// <summary>Registers the levels and loads the given one.</summary>

@@ -142,12 +142,14 @@ public class JobTests
         Assert.InRange(clip.samples, 44100, 44100 + 10 * 735);
         Assert.NotNull(Program.Find("Save"));
         Assert.Contains("[audio] Play Play: recorded", Do("click Play"));
-        Assert.Contains("[audio] Stop Play: recorded", Do("click Play"));
+        Assert.Contains("[audio] Stop Play: recorded", Do("click Rec"));
+        Assert.Equal("Play_off", Get<UISprite>("Play").spriteName);
 
-        Do("click Rec", "wait 0.2", "click Play");
+        Do("wait 0.2", "click Play");
         Assert.Equal("Rec_off", Get<UISprite>("Rec").spriteName);
         Assert.Equal("Play_on", Get<UISprite>("Play").spriteName);
         Assert.NotSame(clip, Get<AudioSource>("Play").clip);
+        Assert.NotNull(Program.Find("Save"));
     }
 
     [Fact]
@@ -254,6 +256,9 @@ public class JobTests
         Do("click PlayButton");
         Assert.Equal("Sequence_off", Get<UISprite>("Sequencor/3/0").spriteName);
         Assert.DoesNotContain("[audio]", Do("wait 1"));
+        Do("click PlayButton");
+        Assert.Equal("Sequence_Time", Get<UISprite>("Sequencor/1/0").spriteName);
+        Do("click PlayButton");
 
         Do("click BPM/Up");
         Assert.Equal("每分钟拍数: 130", Text("BPM/Label"));

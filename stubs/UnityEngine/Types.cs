@@ -89,12 +89,13 @@ namespace UnityEngine
             }
         }
 
-        public Ray ScreenPointToRay(Vector3 position) { return new Ray { origin = position, direction = new Vector3(0, 0, 1) }; }
+        public Ray ScreenPointToRay(Vector3 position) { return new Ray { origin = position }; }
     }
 
+    /// <summary>A ray into the screen at its origin's point.</summary>
     public struct Ray
     {
-        public Vector3 origin, direction;
+        public Vector3 origin;
     }
 
     public struct RaycastHit
