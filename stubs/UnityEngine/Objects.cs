@@ -55,8 +55,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component
         {
             T c = (T)Host.Attach(this, typeof(T));
-            if (!Host.building && activeInHierarchy)
-                Host.Enable(this);
+            Host.Enable(this);
             return c;
         }
 
