@@ -78,9 +78,11 @@ public class SaveWav : MonoBehaviour {
             // 44; it is rewritten with real sizes after the loop.
             WriteHeader(0);
         }
-        catch (System.IO.IOException e)
+        catch (System.Exception e)
         {
             UnityEngine.Debug.LogException(e);
+            CloseSavePanel();
+            yield break;
         }
 
         int position = 0;
@@ -227,7 +229,7 @@ public class SaveWav : MonoBehaviour {
     /// </summary>
     public float GetEstimatedWavSizeMB(AudioClip clip)
     {
-        return (((GetComponent<AudioSource>().clip.samples * GetComponent<AudioSource>().clip.channels * 2)
+        return (((clip.samples * clip.channels * 2)
             / 1024f)//KB
                 / 1024f);//MB
         //size (byte)= samples * channels * bytes per channel

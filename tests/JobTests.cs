@@ -168,6 +168,13 @@ public class JobTests
         Assert.Equal(44 + Get<AudioSource>("Play").clip.samples * 4, new FileInfo(file).Length);
         Do("wait 0.5");
         Assert.Null(Program.Find("SavePanel"));
+
+        // Without the Music folder the error is logged and the panel closes.
+        Directory.Delete("Music", true);
+        foreach (string command in new[] { "click Rec", "wait 0.5", "click Rec", "press Save", "release Save" })
+            Program.Do(command);
+        Assert.Contains("DirectoryNotFoundException", Log);
+        Assert.Null(Program.Find("SavePanel"));
     }
 
     static float heard;
