@@ -27,18 +27,28 @@ public class AudioListenerRecorder:MonoBehaviour
 
     private List<float> buffer;
 
+    /// <summary>
+    /// Held by the audio thread while it appends and by the main thread while it starts or stops
+    /// recording, so a block is never half added when the recording is read.
+    /// </summary>
+    private readonly object bufferLock = new object();
+
     public void StartRecording()
     {
         Play.GetComponent<AudioSource>().Stop();
-        buffer = new List<float>();
-        recOutput = true;
+        lock (bufferLock)
+        {
+            buffer = new List<float>();
+            recOutput = true;
+        }
     }
 
     public void StopRecording()
     {
         if (recOutput == true)
         {
-            recOutput = false;
+            lock (bufferLock)
+                recOutput = false;
 
             // The buffer holds interleaved stereo, so the frame count is half the float count.
             AudioClip recording = AudioClip.Create("recorded", buffer.Count / 2, 2, outputRate, false, false);
@@ -59,6 +69,7 @@ public class AudioListenerRecorder:MonoBehaviour
     /// </summary>
     void OnAudioFilterRead(float[] data, int channels)
     {
+        lock (bufferLock)
         if (recOutput == true)
         {
             foreach (float item in data)
