@@ -16,8 +16,8 @@ public class FullScreenBanner : MonoBehaviour
 			// On any failure the exception message is kept and drawn full-screen only in
 			// DebugMode.
 			try {
-				AndroidJavaObject fooObj = new AndroidJavaObject("com.am.unity.Events");
-				fooObj.CallStatic("showInterstitial");
+				using (AndroidJavaObject fooObj = new AndroidJavaObject("com.am.unity.Events"))
+					fooObj.CallStatic("showInterstitial");
                 msg="Success!";
             }
             catch (Exception ex)

@@ -15,8 +15,7 @@ public static class SoundStorage
         var pathAsset = Resources.Load(fileName, typeof(TextAsset)) as TextAsset;
         file = new StringReader(pathAsset.text);
 
-        // One sample name per line; a Windows line ending would leave a trailing '\r' on each
-        // name.
-        storage = pathAsset.text.Split('\n');
+        // One sample name per line; Windows line endings are read the same way.
+        storage = pathAsset.text.Replace("\r", "").Split('\n');
     }
 }

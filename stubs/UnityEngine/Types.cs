@@ -226,7 +226,7 @@ namespace UnityEngine
     }
 
     /// <summary>No Java here: CallStatic prints the class and method it would call.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly string className;
 
@@ -236,5 +236,7 @@ namespace UnityEngine
         {
             Debug.Log("[java] " + className + "." + methodName + " (no Java here)");
         }
+
+        public void Dispose() { }
     }
 }
