@@ -24,7 +24,7 @@ public class Banner : MonoBehaviour {
         if (Screen.width > Screen.height)
             height = uiRootHeight;
         else
-            height = uiRootHeight * (float)Screen.width / (float)Screen.height;
+            height = uiRootHeight * Screen.width / Screen.height;
 
         GameObject.Find("Banner").GetComponent<UIWidget>().topAnchor.absolute = (int)(height * factor);
     }

@@ -83,7 +83,7 @@ public class InputHandler:MonoBehaviour
 
             foreach (Touch touch in Input.touches)
             {
-                Ray ray = Camera.main.ScreenPointToRay((Vector3)touch.position);
+                Ray ray = Camera.main.ScreenPointToRay(touch.position);
 
                 RaycastHit hit;
                 if (Physics.Raycast(ray, out hit, Mathf.Infinity))
