@@ -78,9 +78,9 @@ public class SaveWav : MonoBehaviour {
             // 44; it is rewritten with real sizes after the loop.
             WriteHeader(0);
         }
-        catch (System.Exception e)
+        catch (Exception e)
         {
-            UnityEngine.Debug.LogException(e);
+            Debug.LogException(e);
             CloseSavePanel();
             yield break;
         }
@@ -110,7 +110,7 @@ public class SaveWav : MonoBehaviour {
             {
                 // Runs 20 buffers ahead of the real position, e.g. total 204800 and position 20480
                 // give 100 * (40960 + 20480) / 204800 = 30; the clamp caps it at 100.
-                progress = Mathf.Clamp((float)(100 * (20 * bufferSize + position)) / ((float)total), 0f, 100f);
+                progress = Mathf.Clamp((float)(100 * (20 * bufferSize + position)) / total, 0f, 100f);
                 yield return null;
             }
         }
@@ -160,8 +160,7 @@ public class SaveWav : MonoBehaviour {
         {
             intData[i] = (short)(dataSource[i] * rescaleFactor);
 
-            byte[] byteArr = new byte[2];
-            byteArr = System.BitConverter.GetBytes(intData[i]);
+            byte[] byteArr = System.BitConverter.GetBytes(intData[i]);
             byteArr.CopyTo(bytesData, i * 2);
         }
 
@@ -219,7 +218,7 @@ public class SaveWav : MonoBehaviour {
         byte[] datastring = System.Text.Encoding.UTF8.GetBytes("data");
         fileStream.Write(datastring, 0, 4);
 
-        byte[] subChunk2 = BitConverter.GetBytes(length - 44);
+        byte[] subChunk2 = BitConverter.GetBytes(length - headerSize);
         fileStream.Write(subChunk2, 0, 4);
     }
 
