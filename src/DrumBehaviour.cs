@@ -24,8 +24,7 @@ public class DrumBehaviour : MonoBehaviour
         {
             GameObject SoundPlayer = new GameObject("SoundPlayer");
             SoundPlayer.transform.SetParent(this.gameObject.transform);
-            AudioSource AS = SoundPlayer.AddComponent<AudioSource>();
-            ASource[i ]= AS;
+            ASource[i ]= SoundPlayer.AddComponent<AudioSource>();
         }
         aclip = this.GetComponent<AudioSource>().clip;
         

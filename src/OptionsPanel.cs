@@ -45,8 +45,7 @@ public class OptionsPanel : MonoBehaviour
 
         // Relies on DrumsKit.Awake having filled freeSamples before this Start.
         int SampleAmount = DrumsKit.GetComponent<DrumsKit>().freeSamples.Length;
-        string[] FreeSmpl = new string[SampleAmount];
-        FreeSmpl = DrumsKit.GetComponent<DrumsKit>().freeSamples;
+        string[] FreeSmpl = DrumsKit.GetComponent<DrumsKit>().freeSamples;
 
         for (int i = 0; i < SampleAmount - 1; i++)
         {
