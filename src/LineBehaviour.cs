@@ -38,7 +38,6 @@ public class LineBehaviour : MonoBehaviour {
         width = (Back.GetComponent<UISprite>().width - 400) / 20;
         height = (Back.GetComponent<UISprite>().height - 600) / 8;
         size = Mathf.Min(width, height);
-        size = Mathf.Min(width, height);
         size *= 0.96f;
         // Centres the grid horizontally by half the width not used by square pads.
         leftEdge = ((width - size) * 20) / 2;
