@@ -16,8 +16,8 @@ public class FullScreenBanner : MonoBehaviour
 			// On any failure the exception message is kept and drawn full-screen only in
 			// DebugMode.
 			try {
-				using (AndroidJavaObject fooObj = new AndroidJavaObject("com.am.unity.Events"))
-					fooObj.CallStatic("showInterstitial");
+				using (AndroidJavaObject javaEvents = new AndroidJavaObject("com.am.unity.Events"))
+					javaEvents.CallStatic("showInterstitial");
                 msg="Success!";
             }
             catch (Exception ex)
